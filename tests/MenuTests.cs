@@ -34,9 +34,10 @@ public class MenuTests
 		Host.Step();
 		Assert.Equal(0f, AudioListener.volume);
 		Assert.Equal("sound_off", Play.Object("SoundButton").GetComponent<UnityEngine.UI.Image>().sprite.name);
-		Play.Do("click OnSoundButtonPressed");
-		Assert.Equal(1f, AudioListener.volume);
-		Assert.True(Info.soundFlag);
+		AudioListener.volume = 1f;
+		Host.Load(4);
+		Host.Run(0.1f);
+		Assert.Equal(0f, AudioListener.volume);
 	}
 
 	[Fact]

@@ -29,9 +29,36 @@ static class Play
 		}
 	}
 
+	/// <summary>
+	/// The mission of that index, loaded through the loading scene; a tap skips its briefing.
+	/// </summary>
+	public static GameManager Mission(int index, bool skip = true)
+	{
+		Begin();
+		GlobalInfo.MainGameInfo.currentMission = index;
+		Host.Load(3);
+		Host.Step();
+		Host.Run(0.1f);
+		if(skip)
+		{
+			Do("tap");
+		}
+		return Program.Find<GameManager>();
+	}
+
+	public static Animator Animator { get { return Object("Player").GetComponent<Animator>(); } }
+
+	public static int Count(string name)
+	{
+		return Host.Objects.Count(o => o.name == name);
+	}
+
+	/// <summary>
+	/// The object of that name, an active one first.
+	/// </summary>
 	public static GameObject Object(string name)
 	{
-		return Host.Objects.First(o => o.name == name);
+		return Host.Objects.OrderBy(o => !o.activeInHierarchy).First(o => o.name == name);
 	}
 
 	public static void Do(params string[] commands)
