@@ -71,6 +71,7 @@ public class AnimalBehaviour : MonoBehaviour {
 		health-=20;
 		
 		if(health<0){
+            GlobalInfo.MainGameInfo.killedNumber++;
             energyObject.SetActive(true);
             // Detached so the pickup outlives the Destroy below.
             energyObject.transform.parent = null;

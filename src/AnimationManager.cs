@@ -167,9 +167,9 @@ public class AnimationManager : MonoBehaviour {
 
     void SetAnimSpeed()
     {
-        // Only the sum is tested, so equal and opposite speeds (for example 1 and -1) give
-        // InputMagnitude 0 while Vertical and Horizontal stay nonzero.
-        if (GlobalInfo.MainGameInfo.chHor_Speed + GlobalInfo.MainGameInfo.chVer_Speed != 0)
+        // Each axis is tested, so equal and opposite speeds (for example 1 and -1) still give
+        // InputMagnitude 1.
+        if (GlobalInfo.MainGameInfo.chHor_Speed != 0 || GlobalInfo.MainGameInfo.chVer_Speed != 0)
         {
             animator.SetFloat("InputMagnitude", 1);
         }

@@ -458,9 +458,9 @@ public class GameManager : MonoBehaviour {
 		GlobalInfo.MainGameInfo.chVer_Speed = Mathf.Clamp (GlobalInfo.MainGameInfo.chVer_Speed, -1.00f, 1.00f);
 		GlobalInfo.MainGameInfo.chHor_Speed = Mathf.Clamp (GlobalInfo.MainGameInfo.chHor_Speed, -1.00f, 1.00f);
 		
-		// The check uses the sum of the two axes, so equal and opposite inputs (0.5 and -0.5)
-		// count as standing still and pause the running sound.
-		if(GlobalInfo.MainGameInfo.chVer_Speed + GlobalInfo.MainGameInfo.chHor_Speed != 0.00f)
+		// Each axis is tested, so equal and opposite inputs (0.5 and -0.5) still count as moving;
+		// only a still stick pauses the running sound.
+		if(GlobalInfo.MainGameInfo.chVer_Speed != 0.00f || GlobalInfo.MainGameInfo.chHor_Speed != 0.00f)
 		{
 			// This dereferences mainAudioSource without the null check used elsewhere, so the main
 			// camera needs an AudioSource.
@@ -471,7 +471,7 @@ public class GameManager : MonoBehaviour {
 				mainAudioSource.Play();
 			}
 		}
-		else if(GlobalInfo.MainGameInfo.chVer_Speed + GlobalInfo.MainGameInfo.chHor_Speed == 0.00f && mainAudioSource != null)
+		else if(GlobalInfo.MainGameInfo.chVer_Speed == 0.00f && GlobalInfo.MainGameInfo.chHor_Speed == 0.00f && mainAudioSource != null)
 		{
 			mainAudioSource.Pause();
 		}
@@ -1415,9 +1415,10 @@ public class GameManager : MonoBehaviour {
 			
 			yield return new WaitForSeconds(10f);
 			
-			// The index is set back to 5, so replay after this still lowers it once and returns to
-			// mission 4.
+			// The index is set back to 5 and finalMission is set, so replay after this plays
+			// mission index 5 again.
 			GlobalInfo.MainGameInfo.currentMission = 5;
+			finalMission = true;
 
 			comingSoonPanel.SetActive(true);
 			comingSoonPanel.GetComponent<TweenAlpha>().PlayForward();
@@ -1685,8 +1686,8 @@ public class GameManager : MonoBehaviour {
 				StartCoroutine(SceneMenu());
 			}else
 			{
-				// This assignment leaves currentMission unchanged. finalMission is only ever false
-				// here, so this branch is not reached.
+				// After the last mission LevelCleared held the index at 5 and set finalMission, so
+				// currentMission is left unchanged and the same mission is replayed.
 				GlobalInfo.MainGameInfo.currentMission = GlobalInfo.MainGameInfo.currentMission;
 				
 				StartCoroutine(SceneMenu());

@@ -181,9 +181,9 @@ public class PlayerBehaviour : MonoBehaviour {
 			return;
 		}
 		
-		// Health can sit at exactly 0 and still take a hit. Once below 0 further damage is
-		// ignored, so the death clip plays only once.
-		if(GlobalInfo.MainGameInfo.health < 0f)
+		// At 0 or below, where the level counts the player dead, further damage is ignored, so
+		// the death clip plays only once.
+		if(GlobalInfo.MainGameInfo.health <= 0f)
 			return;
 		
 		GlobalInfo.MainGameInfo.health -= val;
@@ -208,7 +208,7 @@ public class PlayerBehaviour : MonoBehaviour {
 			mainBlood.SetActive(true);
 		}
 		
-		if(GlobalInfo.MainGameInfo.health < 0f)
+		if(GlobalInfo.MainGameInfo.health <= 0f)
 		{
 			audioSource.PlayOneShot(human_Death_Clip);
 		}
