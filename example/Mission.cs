@@ -76,25 +76,20 @@ public static partial class Scenes
 		game.cameraInitPos = Starts("CameraStart");
 		game.missionBriefingsUI = Row("Briefing", false);
 		game.missionBriefingsCam = Row("BriefingCamera", false);
-		game.levelMembers = Row("Mission", false);
+		game.levelMembers = new GameObject[7];
 		for(int i = 0; i < 7; i++)
 		{
-			game.levelMembers[i].name = "Mission" + (i + 1) + "Enemies";
-			game.levelMembers[i].transform.position = new Vector3(50f * i, 0f, 0f);
+			game.levelMembers[i] = Place("Mission" + (i + 1) + "Enemies", null, 50f * i, 0f, false);
+			Animal("Animal", game.levelMembers[i].transform, player, 50f * i, 15f);
 			GameObject wall = Place("Wall" + (i + 1), null, 50f * i, 80f);
 			wall.tag = "Sand";
 			wall.AddComponent<Collider>().radius = 5f;
 		}
-		Animal("Animal", game.levelMembers[0].transform, player, 0f, 15f);
 		for(int i = 1; i < 4; i++)
 		{
 			Animal("Animal", game.levelMembers[0].transform, player, 0f, 20f + 5f * i);
 		}
 		BarrelAndVehicle(game.levelMembers[0].transform);
-		for(int i = 1; i < 7; i++)
-		{
-			Animal("Animal", game.levelMembers[i].transform, player, 50f * i, 15f);
-		}
 
 		game.miniMap = Make("MiniMap", null, false);
 		Make("MapPlayer", game.miniMap.transform);

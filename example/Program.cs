@@ -129,12 +129,12 @@ public static class Program
 		List<int> counts = new List<int>();
 		foreach(GameObject go in Host.Objects)
 		{
-			UILabel label = go.GetComponent<UILabel>();
-			string entry = label == null ? go.name : go.name + " \"" + label.text + "\"";
 			if(!go.activeInHierarchy)
 			{
 				continue;
 			}
+			UILabel label = go.GetComponent<UILabel>();
+			string entry = label == null ? go.name : go.name + " \"" + label.text + "\"";
 			if(names.Count > 0 && names[names.Count - 1] == entry)
 			{
 				counts[counts.Count - 1]++;
