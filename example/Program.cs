@@ -44,6 +44,19 @@ public static class Program
 			return "";
 		}
 		TouchController touch = Find<TouchController>();
+		int wanted = words[0] == "move" || words[0] == "look" ? 2 : words[0] == "click" || words[0] == "wait" || words[0] == "fire" ? 1 : 0;
+		float[] numbers = new float[2];
+		for(int i = 1; i <= wanted; i++)
+		{
+			if(i >= words.Length || (words[0] != "click" && words[0] != "fire" && !float.TryParse(words[i], NumberStyles.Float, CultureInfo.InvariantCulture, out numbers[i - 1])))
+			{
+				return "unknown command: " + line + "\n";
+			}
+		}
+		if(touch == null && (words[0] == "move" || words[0] == "look" || words[0] == "fire"))
+		{
+			return "no touch controls here\n";
+		}
 		switch(words[0])
 		{
 			case "click":
@@ -57,17 +70,17 @@ public static class Program
 				Host.Step();
 				return "";
 			case "wait":
-				Host.Run(Number(words[1]));
+				Host.Run(numbers[0]);
 				return "";
 			case "show":
 				return Show();
 			case "move":
-				touch.SetAxis("Horizontal", Number(words[1]));
-				touch.SetAxis("Vertical", Number(words[2]));
+				touch.SetAxis("Horizontal", numbers[0]);
+				touch.SetAxis("Vertical", numbers[1]);
 				return "";
 			case "look":
-				touch.SetAxis("Mouse X", Number(words[1]));
-				touch.SetAxis("Mouse Y", Number(words[2]));
+				touch.SetAxis("Mouse X", numbers[0]);
+				touch.SetAxis("Mouse Y", numbers[1]);
 				return "";
 			case "fire":
 				if(words[1] == "down")
@@ -81,11 +94,6 @@ public static class Program
 				return "";
 		}
 		return "unknown command: " + line + "\n";
-	}
-
-	static float Number(string word)
-	{
-		return float.Parse(word, CultureInfo.InvariantCulture);
 	}
 
 	/// <summary>
