@@ -44,16 +44,18 @@ public static class Program
 			return "";
 		}
 		TouchController touch = Find<TouchController>();
-		int wanted = words[0] == "move" || words[0] == "look" ? 2 : words[0] == "click" || words[0] == "wait" || words[0] == "fire" ? 1 : 0;
+		bool stick = words[0] == "move" || words[0] == "look";
+		bool numeric = stick || words[0] == "wait";
+		int wanted = stick ? 2 : numeric || words[0] == "click" || words[0] == "fire" ? 1 : 0;
 		float[] numbers = new float[2];
 		for(int i = 1; i <= wanted; i++)
 		{
-			if(i >= words.Length || (words[0] != "click" && words[0] != "fire" && !float.TryParse(words[i], NumberStyles.Float, CultureInfo.InvariantCulture, out numbers[i - 1])))
+			if(i >= words.Length || (numeric && !float.TryParse(words[i], NumberStyles.Float, CultureInfo.InvariantCulture, out numbers[i - 1])))
 			{
 				return "unknown command: " + line + "\n";
 			}
 		}
-		if(touch == null && (words[0] == "move" || words[0] == "look" || words[0] == "fire"))
+		if(touch == null && (stick || words[0] == "fire"))
 		{
 			return "no touch controls here\n";
 		}
