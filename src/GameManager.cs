@@ -488,10 +488,10 @@ public class GameManager : MonoBehaviour {
 		}
 
 		
-		if(!GlobalInfo.MainGameInfo.sitFlag)
+		if(!GlobalInfo.MainGameInfo.sitFlag || GlobalInfo.MainGameInfo.shotPeriod)
 		{
-			// The aim point is not refreshed while sitting, so targetPos and hitInfo keep their
-			// last values. Automatic fire could still use that stale hit.
+			// While sitting the aim point is refreshed only during a burst, so shots never use a
+			// stale hit.
 			tpCenterScreenRay = Camera.main.ScreenPointToRay(new Vector3(Screen.width * 0.5f,Screen.height * 0.5f, 0));
 			
 			if(Physics.Raycast(tpCenterScreenRay, out hitInfo, Mathf.Infinity, layerMask))
@@ -609,8 +609,9 @@ public class GameManager : MonoBehaviour {
 				
 				
 				// Impacts use the hit from this frame's aim raycast, so a shot lands on whatever
-				// is under the screen centre right now.
-				if(raycastFlag)
+				// is under the screen centre right now. The reload tick fires no round and hits
+				// nothing.
+				if(raycastFlag && !GlobalInfo.MainGameInfo.reloading)
 				{
 					if(hitInfo.collider.CompareTag("Sand"))
 					{

@@ -98,6 +98,7 @@ public class MissionTests
 		Info.currentBulletCount = 1;
 		Play.Do("fire down", "wait 0.7");
 		Assert.Equal(30, Info.currentBulletCount);
+		Assert.Equal(2, Play.Count("SandImpact(Clone)"));
 		Assert.Contains("reload", Play.Sounds());
 		Assert.True(Info.reloading);
 		Assert.False(Info.shotPeriod);
@@ -145,12 +146,16 @@ public class MissionTests
 	public void CrouchTogglesAndBlocksOtherActionsForASecond()
 	{
 		Play.Mission(1);
-		Play.Do("click OnSitPressed");
+		Play.Do("wait 0.1", "click OnSitPressed");
 		Assert.True(Info.sitFlag);
 		Assert.True(Play.Animator.GetBool("IsCrouch"));
 		Assert.True(Info.animActionFlag);
 		Play.Do("wait 1");
 		Assert.False(Info.animActionFlag);
+		Play.Object("Animal").GetComponent<CapsuleCollider>().enabled = false;
+		Play.Do("fire down", "wait 0.4", "fire up");
+		Assert.Equal(100f, Play.Object("Animal").GetComponent<AnimalBehaviour>().health);
+		Assert.Equal(1, Play.Count("SandImpact(Clone)"));
 		Play.Do("click OnSitPressed");
 		Assert.False(Info.sitFlag);
 		Assert.False(Play.Animator.GetBool("IsCrouch"));
