@@ -1,7 +1,7 @@
 using UnityEngine;
 
 public class BarrelManager : MonoBehaviour {
-	bool bFlag=false;
+	bool exploded=false;
 	public GameObject flame;
 	public GameObject explosion;
 	void Start () {
@@ -12,15 +12,15 @@ public class BarrelManager : MonoBehaviour {
 	
 	public void OnExplosion(){
 		// Guard so repeated calls burst and damage only once.
-		if(bFlag){
+		if(exploded){
 			return;
 		}
-		bFlag=true;
+		exploded=true;
 		flame.SetActive(true);
 		transform.parent=null;
 		Collider[] hit=Physics.OverlapSphere(transform.position,10);
-		GameObject emObj=(GameObject)Instantiate(explosion,transform.position,Quaternion.identity);
-		Destroy(emObj,3);
+		GameObject explosionClone=(GameObject)Instantiate(explosion,transform.position,Quaternion.identity);
+		Destroy(explosionClone,3);
 		// Only colliders tagged AIPlayer within 10 units get the blast message.
 		foreach(Collider col in hit){
 			if(col.gameObject.CompareTag("AIPlayer")){

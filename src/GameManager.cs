@@ -8,7 +8,7 @@ using System.Collections;
 /// </summary>
 public class GameManager : MonoBehaviour {
 
-	private bool whilteEagleActionFlag = false;
+	private bool whiteEagleActionFlag = false;
 	private bool finalMission = false;
 
 	private float shotTimeCount;
@@ -916,7 +916,7 @@ public class GameManager : MonoBehaviour {
 		
 		mainCharacter.SendMessage("OnCharacterShotReleased", SendMessageOptions.DontRequireReceiver);
 		
-		whilteEagleActionFlag = false;
+		whiteEagleActionFlag = false;
 	}
 	
 	/// <summary>
@@ -932,7 +932,7 @@ public class GameManager : MonoBehaviour {
 		
 		GlobalInfo.MainGameInfo.shotPeriod = false;
 		
-		// White_Eage fires one round on release. whilteEagleActionFlag blocks a second shot until
+		// White_Eage fires one round on release. whiteEagleActionFlag blocks a second shot until
 		// WhiteEagleDelay clears it one second later.
 		if(GlobalInfo.MainGameInfo.currentWeaponType == GlobalInfo.WeaponType.White_Eage)
 		{
@@ -942,7 +942,7 @@ public class GameManager : MonoBehaviour {
 				return;
 			}		
 			
-			if(whilteEagleActionFlag)
+			if(whiteEagleActionFlag)
 			{
 				return;
 			}
@@ -953,7 +953,7 @@ public class GameManager : MonoBehaviour {
 			
 			eagleBulletTrail.SetActive(true);
 			
-			whilteEagleActionFlag = true;
+			whiteEagleActionFlag = true;
 			
 			mainAudioSource.PlayOneShot(human_m16_singleShot);
 			

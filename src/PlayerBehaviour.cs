@@ -11,7 +11,7 @@ public class PlayerBehaviour : MonoBehaviour {
 	private bool hitAction = false;
 	private int randIndex;  
 	private AudioSource audioSource;
-	private Vector3 temp = Vector3.zero;
+	private Vector3 flatAimedPos = Vector3.zero;
 	
 	public GameObject mgCatridge;
 	public GameObject grenade;
@@ -36,8 +36,8 @@ public class PlayerBehaviour : MonoBehaviour {
 	public GameObject[] weapon; // m4, 1st aoc
 	public GameObject[] playerBody;
 	
-	private float originTpAngle;
-	private float lastTpAngle;
+	private float flatAngleFromUp;
+	private float aimAngleFromUp;
 	
 	// awake
 	void Awake()
@@ -108,19 +108,19 @@ public class PlayerBehaviour : MonoBehaviour {
 		switch(GlobalInfo.MainGameInfo.currentWeaponType)
 		{
 			case GlobalInfo.WeaponType.M4:
-				// temp is aimedPos flattened to the muzzle height, so the angle between the two
-				// directions is the pure vertical aim. A target 10 ahead and 10 up gives 45.
-				temp = new Vector3(GlobalInfo.MainGameInfo.aimedPos.x, m4_shotPos.position.y, GlobalInfo.MainGameInfo.aimedPos.z);
+				// flatAimedPos is aimedPos flattened to the muzzle height, so the angle between the
+				// two directions is the pure vertical aim. A target 10 ahead and 10 up gives 45.
+				flatAimedPos = new Vector3(GlobalInfo.MainGameInfo.aimedPos.x, m4_shotPos.position.y, GlobalInfo.MainGameInfo.aimedPos.z);
 				
-				GlobalInfo.MainGameInfo.m4_vertAngle = Vector3.Angle((temp - m4_shotPos.position).normalized, (GlobalInfo.MainGameInfo.aimedPos - m4_shotPos.position).normalized);
+				GlobalInfo.MainGameInfo.m4_vertAngle = Vector3.Angle((flatAimedPos - m4_shotPos.position).normalized, (GlobalInfo.MainGameInfo.aimedPos - m4_shotPos.position).normalized);
 				
 				
-				originTpAngle = Vector3.Angle(Vector3.up, (temp - m4_shotPos.position).normalized);
-				lastTpAngle = Vector3.Angle(Vector3.up, (GlobalInfo.MainGameInfo.aimedPos - m4_shotPos.position).normalized);
+				flatAngleFromUp = Vector3.Angle(Vector3.up, (flatAimedPos - m4_shotPos.position).normalized);
+				aimAngleFromUp = Vector3.Angle(Vector3.up, (GlobalInfo.MainGameInfo.aimedPos - m4_shotPos.position).normalized);
 				
 				// Vector3.Angle is unsigned. A horizontal aim is 90 from up, so aiming below gives
 				// a larger angle and is negated. 45 down gives -45.
-				if(originTpAngle < lastTpAngle)
+				if(flatAngleFromUp < aimAngleFromUp)
 				{
 					GlobalInfo.MainGameInfo.m4_vertAngle = -GlobalInfo.MainGameInfo.m4_vertAngle;
 				}
@@ -130,15 +130,15 @@ public class PlayerBehaviour : MonoBehaviour {
 				break;
 			case GlobalInfo.WeaponType.Ak47:
 				// Ak47 and Aoc also write m4_vertAngle and measure from m4_shotPos.
-				temp = new Vector3(GlobalInfo.MainGameInfo.aimedPos.x, m4_shotPos.position.y, GlobalInfo.MainGameInfo.aimedPos.z);
+				flatAimedPos = new Vector3(GlobalInfo.MainGameInfo.aimedPos.x, m4_shotPos.position.y, GlobalInfo.MainGameInfo.aimedPos.z);
 				
-				GlobalInfo.MainGameInfo.m4_vertAngle = Vector3.Angle((temp - m4_shotPos.position).normalized, (GlobalInfo.MainGameInfo.aimedPos - m4_shotPos.position).normalized);
+				GlobalInfo.MainGameInfo.m4_vertAngle = Vector3.Angle((flatAimedPos - m4_shotPos.position).normalized, (GlobalInfo.MainGameInfo.aimedPos - m4_shotPos.position).normalized);
 				
 				
-				originTpAngle = Vector3.Angle(Vector3.up, (temp - m4_shotPos.position).normalized);
-				lastTpAngle = Vector3.Angle(Vector3.up, (GlobalInfo.MainGameInfo.aimedPos - m4_shotPos.position).normalized);
+				flatAngleFromUp = Vector3.Angle(Vector3.up, (flatAimedPos - m4_shotPos.position).normalized);
+				aimAngleFromUp = Vector3.Angle(Vector3.up, (GlobalInfo.MainGameInfo.aimedPos - m4_shotPos.position).normalized);
 				
-				if(originTpAngle < lastTpAngle)
+				if(flatAngleFromUp < aimAngleFromUp)
 				{
 					GlobalInfo.MainGameInfo.m4_vertAngle = -GlobalInfo.MainGameInfo.m4_vertAngle;
 				}
@@ -146,15 +146,15 @@ public class PlayerBehaviour : MonoBehaviour {
 			case GlobalInfo.WeaponType.RPG:
 				break;
 			case GlobalInfo.WeaponType.Aoc:
-				temp = new Vector3(GlobalInfo.MainGameInfo.aimedPos.x, m4_shotPos.position.y, GlobalInfo.MainGameInfo.aimedPos.z);
+				flatAimedPos = new Vector3(GlobalInfo.MainGameInfo.aimedPos.x, m4_shotPos.position.y, GlobalInfo.MainGameInfo.aimedPos.z);
 				
-				GlobalInfo.MainGameInfo.m4_vertAngle = Vector3.Angle((temp - m4_shotPos.position).normalized, (GlobalInfo.MainGameInfo.aimedPos - m4_shotPos.position).normalized);
+				GlobalInfo.MainGameInfo.m4_vertAngle = Vector3.Angle((flatAimedPos - m4_shotPos.position).normalized, (GlobalInfo.MainGameInfo.aimedPos - m4_shotPos.position).normalized);
 				
 				
-				originTpAngle = Vector3.Angle(Vector3.up, (temp - m4_shotPos.position).normalized);
-				lastTpAngle = Vector3.Angle(Vector3.up, (GlobalInfo.MainGameInfo.aimedPos - m4_shotPos.position).normalized);
+				flatAngleFromUp = Vector3.Angle(Vector3.up, (flatAimedPos - m4_shotPos.position).normalized);
+				aimAngleFromUp = Vector3.Angle(Vector3.up, (GlobalInfo.MainGameInfo.aimedPos - m4_shotPos.position).normalized);
 				
-				if(originTpAngle < lastTpAngle)
+				if(flatAngleFromUp < aimAngleFromUp)
 				{
 					GlobalInfo.MainGameInfo.m4_vertAngle = -GlobalInfo.MainGameInfo.m4_vertAngle;
 				}
@@ -312,11 +312,11 @@ public class PlayerBehaviour : MonoBehaviour {
 		// The grenade spawns 0.5 s after the throw sound.
 		yield return new WaitForSeconds(0.5f);
 			
-		GameObject throwenGrenade = (GameObject) Instantiate(grenade, grenadeThrowPos.position, Quaternion.identity);
+		GameObject thrownGrenade = (GameObject) Instantiate(grenade, grenadeThrowPos.position, Quaternion.identity);
 			
 		// This is a single push of 7000 in the default force mode, so launch speed depends on the
 		// Rigidbody mass. If targetPos equals the spawn point, the direction normalizes to zero
 		// and no force is applied.
-		throwenGrenade.GetComponent<Rigidbody>().AddForce((GlobalInfo.MainGameInfo.targetPos - throwenGrenade.transform.position).normalized * 7000); 
+		thrownGrenade.GetComponent<Rigidbody>().AddForce((GlobalInfo.MainGameInfo.targetPos - thrownGrenade.transform.position).normalized * 7000); 
 	}
 }
