@@ -115,8 +115,6 @@ public class GameManager : MonoBehaviour {
 
 	bool raycastFlag = false;
 
-	Vector2 temp;
-
 	Collider[] findColliders;
 	
 	Vector3 meleePos = Vector3.zero;
@@ -180,7 +178,7 @@ public class GameManager : MonoBehaviour {
 
 		if(Camera.main.GetComponent<AudioSource>() != null)
 		{
-			mainAudioSource = Camera.main.GetComponent<AudioSource>() as AudioSource;
+			mainAudioSource = Camera.main.GetComponent<AudioSource>();
 		}
 
 		if(GlobalInfo.MainGameInfo.soundFlag)
@@ -617,17 +615,17 @@ public class GameManager : MonoBehaviour {
 					{
 						// The effect is raised 0.3 units above the hit point. These spawned
 						// effects are not destroyed here.
-						GameObject impactParticle = (GameObject)Instantiate(concreteImpactParticle, GlobalInfo.MainGameInfo.targetPos + new Vector3(0,0.30f,0), Quaternion.identity);
+						Instantiate(concreteImpactParticle, GlobalInfo.MainGameInfo.targetPos + new Vector3(0,0.30f,0), Quaternion.identity);
 					}
 					
 					if(hitInfo.collider.CompareTag("Metal"))
 					{
-						GameObject impactParticle = (GameObject)Instantiate(metalImpactParticle, GlobalInfo.MainGameInfo.targetPos + new Vector3(0,0.30f,0), Quaternion.identity);					
+						Instantiate(metalImpactParticle, GlobalInfo.MainGameInfo.targetPos + new Vector3(0,0.30f,0), Quaternion.identity);					
 					}
 					
 					if(hitInfo.collider.CompareTag("Wood"))
 					{
-						GameObject impactParticle = (GameObject)Instantiate(woodImpactParticle, GlobalInfo.MainGameInfo.targetPos + new Vector3(0,0.30f,0), Quaternion.identity);					
+						Instantiate(woodImpactParticle, GlobalInfo.MainGameInfo.targetPos + new Vector3(0,0.30f,0), Quaternion.identity);					
 					}
 					
 					if(hitInfo.collider.CompareTag("AIPlayer"))
@@ -1689,8 +1687,6 @@ public class GameManager : MonoBehaviour {
 			{
 				// After the last mission LevelCleared held the index at 5 and set finalMission, so
 				// currentMission is left unchanged and the same mission is replayed.
-				GlobalInfo.MainGameInfo.currentMission = GlobalInfo.MainGameInfo.currentMission;
-				
 				StartCoroutine(SceneMenu());
 			}
 

@@ -94,12 +94,12 @@ public class PlayerBehaviour : MonoBehaviour {
 			{
 				if(GlobalInfo.MainGameInfo.currentWeaponType != GlobalInfo.WeaponType.Aoc)
 				{
-					GameObject clone = (GameObject) Instantiate(mgCatridge, catridge_Pos.position, Quaternion.identity);
+					Instantiate(mgCatridge, catridge_Pos.position, Quaternion.identity);
 				}
 				else
 				{
 					// Aoc has its own ejection point. M4 and Ak47 share catridge_Pos.
-					GameObject clone = (GameObject) Instantiate(mgCatridge, aoc_catridge_Pos.position, Quaternion.identity);
+					Instantiate(mgCatridge, aoc_catridge_Pos.position, Quaternion.identity);
 				}
 				catridgeTimeCounter = 0f;
 			}
@@ -219,7 +219,7 @@ public class PlayerBehaviour : MonoBehaviour {
 	{
 		if(GlobalInfo.MainGameInfo.currentWeaponType == GlobalInfo.WeaponType.White_Eage)
 		{
-			GameObject clone = (GameObject) Instantiate(mgCatridge, catridge_Pos.position, Quaternion.identity);
+			Instantiate(mgCatridge, catridge_Pos.position, Quaternion.identity);
 		}
 	}
 	
